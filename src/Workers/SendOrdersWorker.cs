@@ -6,7 +6,6 @@ using Plugin.App.Interfaces;
 using Plugin.Sdk.Attributes;
 using Plugin.Sdk.Wpf;
 using Resto.Front.Api;
-using Resto.Front.Api.Data.Common;
 using Resto.Front.Api.Data.Orders;
 using Resto.Front.Api.Data.Security;
 using Resto.Front.Api.Extensions;

@@ -3,7 +3,6 @@ using System.Reactive.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Plugin.App.Models.SailPlay;
-using Plugin.Sdk.Extensions;
 using ReactiveUI;
 using Resto.Front.Api.Data.Security;
 using Resto.Front.Api.Editors.Stubs;

@@ -5,9 +5,8 @@ using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Plugin.App.Models.SailPlay;
-using Plugin.Sdk.Extensions;
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 using Resto.Front.Api.Data.Assortment;
 using Resto.Front.Api.Data.Security;
 using Resto.Front.Api.Editors.Stubs;
@@ -19,7 +18,7 @@ namespace Plugin.App.Wpf.Controls
     /// Вью модель для кнопки добаления блюд
     /// <see cref="AddProductButton"/>
     /// </summary>
-    public class AddProductButtonViewModel : ReactiveObject
+    public partial class AddProductButtonViewModel : ReactiveObject
     {
         /// <summary>
         /// Конструктор
@@ -47,7 +46,7 @@ namespace Plugin.App.Wpf.Controls
         /// Продукт
         /// </summary>
         [Reactive]
-        public AddProductItem Product { get; set; }
+        public partial AddProductItem Product { get; set; }
 
         /// <summary>
         /// Добавить продукт в заказ

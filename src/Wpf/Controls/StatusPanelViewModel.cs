@@ -1,5 +1,5 @@
 using ReactiveUI;
-using ReactiveUI.Fody.Helpers;
+using ReactiveUI.SourceGenerators;
 
 namespace Plugin.App.Wpf.Controls
 {
@@ -7,7 +7,7 @@ namespace Plugin.App.Wpf.Controls
     /// Вью модель для статуной панели
     /// <see cref="StatusPanel"/>
     /// </summary>
-    public class StatusPanelViewModel : ReactiveObject
+    public partial class StatusPanelViewModel : ReactiveObject
     {
         /// <summary>
         /// Конструктор
@@ -21,12 +21,12 @@ namespace Plugin.App.Wpf.Controls
         /// Текст
         /// </summary>
         [Reactive]
-        public string Text { get; set; }
+        public partial string Text { get; set; }
 
         /// <summary>
         /// Статус 
         /// </summary>
         [Reactive]
-        public StatusPanelState State { get; set; }
+        public partial StatusPanelState State { get; set; }
     }
 }

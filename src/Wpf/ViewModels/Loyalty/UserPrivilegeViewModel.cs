@@ -6,11 +6,11 @@ using System.Reactive.Linq;
 using System.Windows.Threading;
 using Plugin.App.Interfaces;
 using Plugin.App.Models.SailPlay;
-using Plugin.Sdk.Extensions;
 using ReactiveUI;
 using Resto.Front.Api.Data.Orders;
 using Serilog;
 using Splat;
+using ILogger = Serilog.ILogger;
 
 namespace Plugin.App.Wpf.ViewModels.Loyalty
 {
