@@ -41,6 +41,7 @@ namespace Plugin.App
             builder.RegisterInstance(new SailPlayClient((string) settings["SailPlayUrl"]));
             builder.RegisterType<OrderUserService>().As<IOrderUserService>();
             builder.RegisterType<LoyaltySailPlayService>().As<ILoyaltySailPlayService>();
+            builder.RegisterType<SailPlayUserService>().As<ISailPlayUserService>();
             builder.RegisterType<SendOrdersWorker>().SingleInstance();
             builder.RegisterType<UserPrivilegeViewModel>();
             PluginContext.Container = builder.Build();

@@ -85,6 +85,13 @@ namespace SailPlay
                 return new JObject { ["status"] = "ok", ["purchase"] = JObject.FromObject(purchase) };
             }
 
+            if (request.Url.AbsolutePath.EndsWith("/users/privileges/"))
+                return new JObject
+                {
+                    ["status"] = "ok",
+                    ["privileges"] = new JArray(_users[phone].Select(name => new JObject { ["name"] = name }))
+                };
+
             return Error("unknown method");
         }
 
