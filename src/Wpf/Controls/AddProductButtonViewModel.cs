@@ -9,7 +9,6 @@ using ReactiveUI;
 using ReactiveUI.SourceGenerators;
 using Resto.Front.Api.Data.Assortment;
 using Resto.Front.Api.Data.Security;
-using Resto.Front.Api.Editors.Stubs;
 using Resto.Front.Api.Exceptions;
 
 namespace Plugin.App.Wpf.Controls
@@ -104,8 +103,8 @@ namespace Plugin.App.Wpf.Controls
                         editSession.AddOrderProductItem(
                             1,
                             product,
-                            (IOrderStub) order,
-                            (IOrderGuestItemStub) orderGuestItem,
+                            order,
+                            orderGuestItem,
                             null);
 
                         // Проверить что у блюда есть модификаторы
